@@ -36,8 +36,6 @@ namespace UnityEngine
             Engine.objects.Add(this);
         }
 
-        public bool activeSelf => active;
-
         public bool activeInHierarchy => active && (parent == null || parent.activeInHierarchy);
 
         public void SetActive(bool value)
@@ -136,14 +134,14 @@ namespace UnityEngine
             {
                 if (behaviour.gameObject.activeInHierarchy) behaviour.Send("Update");
             }
+            Physics2D.touching.RemoveWhere(p => Destroyed(p.Item1.gameObject) || Destroyed(p.Item2.gameObject));
             objects.RemoveAll(Destroyed);
-            Physics2D.touching.RemoveWhere(p => !objects.Contains(p.Item1.gameObject) || !objects.Contains(p.Item2.gameObject));
             destroying.Clear();
         }
 
         private static bool Destroyed(GameObject o) => o != null && (destroying.Contains(o) || Destroyed(o.parent));
 
-        internal static IEnumerable<MonoBehaviour> Behaviours() =>
+        private static IEnumerable<MonoBehaviour> Behaviours() =>
             objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>());
     }
 

@@ -39,6 +39,14 @@ public class GameTests
         Play("X " + (5010 / laserPower), "- 1", "D 180", "V 1", "- 1");
     }
 
+    // Each upgrade's key, what its messages name, and its star bar.
+    public static readonly TheoryData<string, string, string> Upgrades = new TheoryData<string, string, string>
+    {
+        { "K", "your cargo", "StarBarCargo" },
+        { "L", "your laser", "StarBarLaser" },
+        { "M", "the currency", "StarBarEco" },
+    };
+
     [Fact]
     public void StartsAGameAndGoesBackToTheMenu()
     {
@@ -184,9 +192,7 @@ public class GameTests
     }
 
     [Theory]
-    [InlineData("K", "your cargo", "StarBarCargo")]
-    [InlineData("L", "your laser", "StarBarLaser")]
-    [InlineData("M", "the currency", "StarBarEco")]
+    [MemberData(nameof(Upgrades))]
     public void BuysAnUpgradeWithTenThousand(string key, string what, string bar)
     {
         EarnAtTheStation(1, 1);
@@ -203,9 +209,7 @@ public class GameTests
     }
 
     [Theory]
-    [InlineData("K", "your cargo", "StarBarCargo")]
-    [InlineData("L", "your laser", "StarBarLaser")]
-    [InlineData("M", "the currency", "StarBarEco")]
+    [MemberData(nameof(Upgrades))]
     public void UpgradesStopAtLevelTen(string key, string what, string bar)
     {
         EarnAtTheStation(10, 10);
