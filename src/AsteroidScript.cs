@@ -45,8 +45,11 @@ public class AsteroidScript : MonoBehaviour
     public void DestroyAsteroid(PlayerScript player, AudioClip destroySound)
     {
         // The sound plays through the player's source because this object is destroyed on the next
-        // line.
-        player.PlaySound(destroySound);
+        // line; with no player nearby yet, there is no sound.
+        if (player != null)
+        {
+            player.PlaySound(destroySound);
+        }
         Destroy(gameObject);
     }
 

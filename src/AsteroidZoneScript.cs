@@ -54,12 +54,10 @@ public class AsteroidZoneScript : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Exact zero only happens through the branch that sets the stock to 0; a stock drained by
-        // subtraction can go slightly negative and never trigger this.
+        // Mining never takes the stock below 0: it ends at exactly 0.
         if (asteroid.ressourceAmount == 0)
         {
-            // Needs playerScript to have been set by a trigger first, otherwise the sound call has
-            // no player.
+            // playerScript is set by a trigger; before one, the asteroid goes without the sound.
             asteroid.DestroyAsteroid(playerScript, destroySound);
         }
     }

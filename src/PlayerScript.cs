@@ -117,9 +117,7 @@ public class PlayerScript : MonoBehaviour
             //Move the player with physic active by making
             //the movement corresponding to the look direction
             Vector2 position = rigidbody2d.position;
-            // Uses the fixed step although this runs in Update, so speed per second depends on
-            // frame rate.
-            position = position + move * speed * Time.fixedDeltaTime;
+            position = position + move * speed * Time.deltaTime;
 
             rigidbody2d.MovePosition(position);
 
@@ -156,9 +154,9 @@ public class PlayerScript : MonoBehaviour
 
                     //Mining stuff. 4 cases
 
-                    //First if laser power*delta time + cargo fill < cargo size AND resource asteroid - (laser power * delta time) > 0
+                    //First if laser power*delta time*100 + cargo fill <= cargo size AND resource asteroid - (laser power * delta time * 100) >= 0
                     //Give mineral, Take mineral off asteroid
-                    if (cargoFill + laserPower * Time.deltaTime <= cargoSize && asteroid.ressourceAmount - (laserPower * Time.deltaTime) >= 0f)
+                    if (cargoFill + (laserPower * Time.deltaTime) * 100 <= cargoSize && asteroid.ressourceAmount - (laserPower * Time.deltaTime) * 100 >= 0f)
                     {
                         asteroid.ressourceAmount -= (laserPower * Time.deltaTime) * 100;
                         trueCargoFill += (laserPower * Time.deltaTime) * 100;
@@ -166,17 +164,17 @@ public class PlayerScript : MonoBehaviour
                         // frame.
                         cargoFill = (int)trueCargoFill;
                     }
-                    //Else if resource asteroid - (laser power * delta time) < 0
+                    //Else if resource asteroid - (laser power * delta time * 100) < 0 AND the rest fits in the cargo
                     //Take mineral off asteroid, Give mineral
-                    else if ((asteroid.ressourceAmount - laserPower) < 0)
+                    else if ((asteroid.ressourceAmount - (laserPower * Time.deltaTime) * 100) < 0 && cargoFill + asteroid.ressourceAmount <= cargoSize)
                     {
                         trueCargoFill += asteroid.ressourceAmount;
                         cargoFill = (int)trueCargoFill;
                         asteroid.ressourceAmount = 0;
                     }
-                    //If laser power*delta time + cargo fill > cargo size AND cargo fill != laser power*delta time
+                    //If laser power*delta time*100 + cargo fill > cargo size AND cargo fill != cargo size
                     //Put mineral to max, Take mineral off asteroid
-                    else if ((cargoFill + laserPower * Time.deltaTime) > cargoSize && cargoFill != cargoSize)
+                    else if ((cargoFill + (laserPower * Time.deltaTime) * 100) > cargoSize && cargoFill != cargoSize)
                     {
                         // Fills the hold exactly; the asteroid loses only what fitted.
                         int tempCargoAmount = cargoSize - cargoFill;

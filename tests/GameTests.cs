@@ -150,10 +150,12 @@ public class GameTests
     {
         AsteroidScript asteroid = FlyTo("Q 70", "Asteroid3", 3);
         float stock = asteroid.ressourceAmount;
-        string full = Play("X 1700");
-        Assert.Contains("Cargo: 10000/10000", full);
+        Assert.Contains("Cargo: 10000/10000", Play("X 1667"));
+        string full = Play("X 33");
         Assert.Equal(stock - 10000, asteroid.ressourceAmount, 1.0);
         Assert.Contains("on: music\n", full);
+        asteroid.ressourceAmount = 2.5f;
+        Assert.Contains("Cargo: 10000/10000", Play("X 1"));
     }
 
     [Fact]
@@ -161,11 +163,13 @@ public class GameTests
     {
         FlyTo("Z 70", "Asteroid1", 1).ressourceAmount = 3.5f;
         Assert.Contains("ActionText: There is 1 ressource left in this asteroid.", Play("X 1"));
-        string drained = Play("X 2");
+        string drained = Play("X 1", "- 1");
         Assert.DoesNotContain("Asteroid1", drained);
         Assert.DoesNotContain(Engine.objects, o => o.name == "AsteroidZone1");
         Assert.Contains("Cargo: 3/10000", drained);
         Assert.Equal(1, Played("destroy"));
+        Find<AsteroidScript>("Asteroid2").ressourceAmount = 0;
+        Assert.DoesNotContain("Asteroid2", Play("- 1"));
     }
 
     [Fact]
