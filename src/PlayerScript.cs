@@ -152,29 +152,30 @@ public class PlayerScript : MonoBehaviour
                         isMining = true;
                     }
 
-                    //Mining stuff. 4 cases
+                    //Mining stuff. 4 cases, each checking the amount a frame takes
+                    float miningAmount = (laserPower * Time.deltaTime) * 100;
 
-                    //First if laser power*delta time*100 + cargo fill <= cargo size AND resource asteroid - (laser power * delta time * 100) >= 0
+                    //First if mining amount + cargo fill <= cargo size AND resource asteroid - mining amount >= 0
                     //Give mineral, Take mineral off asteroid
-                    if (cargoFill + (laserPower * Time.deltaTime) * 100 <= cargoSize && asteroid.ressourceAmount - (laserPower * Time.deltaTime) * 100 >= 0f)
+                    if (cargoFill + miningAmount <= cargoSize && asteroid.ressourceAmount - miningAmount >= 0f)
                     {
-                        asteroid.ressourceAmount -= (laserPower * Time.deltaTime) * 100;
-                        trueCargoFill += (laserPower * Time.deltaTime) * 100;
+                        asteroid.ressourceAmount -= miningAmount;
+                        trueCargoFill += miningAmount;
                         // The float total keeps the fractions the integer count would drop each
                         // frame.
                         cargoFill = (int)trueCargoFill;
                     }
-                    //Else if resource asteroid - (laser power * delta time * 100) < 0 AND the rest fits in the cargo
+                    //Else if resource asteroid - mining amount < 0 AND the rest fits in the cargo
                     //Take mineral off asteroid, Give mineral
-                    else if ((asteroid.ressourceAmount - (laserPower * Time.deltaTime) * 100) < 0 && cargoFill + asteroid.ressourceAmount <= cargoSize)
+                    else if ((asteroid.ressourceAmount - miningAmount) < 0 && cargoFill + asteroid.ressourceAmount <= cargoSize)
                     {
                         trueCargoFill += asteroid.ressourceAmount;
                         cargoFill = (int)trueCargoFill;
                         asteroid.ressourceAmount = 0;
                     }
-                    //If laser power*delta time*100 + cargo fill > cargo size AND cargo fill != cargo size
+                    //If mining amount + cargo fill > cargo size AND cargo fill != cargo size
                     //Put mineral to max, Take mineral off asteroid
-                    else if ((cargoFill + (laserPower * Time.deltaTime) * 100) > cargoSize && cargoFill != cargoSize)
+                    else if ((cargoFill + miningAmount) > cargoSize && cargoFill != cargoSize)
                     {
                         // Fills the hold exactly; the asteroid loses only what fitted.
                         int tempCargoAmount = cargoSize - cargoFill;
